@@ -19,6 +19,7 @@ public class DBClass
 	public DBClass()
 	{
 		connectionString = "Server=gamedb.example;Database=fighterdb;UserID=<DB_USER>;password=<DB_PASSWORD>;Pooling=true;";
+		connectionString = System.Environment.GetEnvironmentVariable("FIGHTERDB_CONNECTION") ?? connectionString;
 		playerDetails = new Array();
 		allPlayers = new Array();
 		GetData = new CompilerGenerated.PlayerListCallable(do_GetData);

@@ -16,6 +16,7 @@ public class EnemyController : MonoBehaviour {
 	
 	public virtual IEnumerator Start ()
 	{
+	StartCoroutine(RandPos());
 	yield return new WaitForSeconds((float)1);
         yield return StartCoroutine(EnemyBulletShoot());
 	}

@@ -55,7 +55,7 @@ public class MineController : MonoBehaviour {
 				Instantiate (explosion, transform.position, transform.rotation);
 				
 				//make the player respawn
-				StartCoroutine(ccontroller.Respawn());
+				ccontroller.StartCoroutine(ccontroller.Respawn());
 				
 				//remove mine from scene
 				Destroy (gameObject);

@@ -78,7 +78,7 @@ public class PlayerController : MonoBehaviour {
 			lifeGenerator=false;
 			
 			
-			yield return StartCoroutine(GenerateLifer());
+			StartCoroutine(GenerateLifer());
 			
 			yield return StartCoroutine(GenerateMines());
 			
@@ -150,8 +150,8 @@ public class PlayerController : MonoBehaviour {
 	{
 		var dbObject = new DBClass();
 		UnityScript.Lang.Array savedGame = new UnityScript.Lang.Array ();
-		savedGame =(UnityScript.Lang.Array)dbObject.LoadGame(playerName);
-		string name = (string)savedGame[0];
+		savedGame =dbObject.LoadGame(playerName) as UnityScript.Lang.Array;
+		string name = savedGame == null ? "empty" : (string)savedGame[0];
 		string noResult = "empty";
 		if( name != noResult){
 			int x = (int)UnityScript.Lang.UnityBuiltins.parseInt (savedGame[8].ToString());
