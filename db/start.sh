@@ -4,7 +4,7 @@
 set -e
 cd "$(dirname "$0")"
 db=${1:-fighterdb}
-if ! command -v mariadbd >/dev/null; then
+if [ ! -x /usr/sbin/mariadbd ]; then
 	apt-get update -q
 	DEBIAN_FRONTEND=noninteractive apt-get install -yq mariadb-server >/dev/null
 fi
