@@ -453,6 +453,8 @@ namespace UnityEngine
 		{
 			scene.Clear();
 			coroutines.Clear();
+			started.Clear();
+			visible.Clear();
 			Application.levelToLoad = null;
 			buildScene(level);
 		}
