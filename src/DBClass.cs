@@ -31,7 +31,7 @@ public class DBClass
 	{
 		try
 		{
-			global::MySql.Data.MySqlClient.MySqlConnection mysqlConnection = new global::MySql.Data.MySqlClient.MySqlConnection(connectionString);
+			using global::MySql.Data.MySqlClient.MySqlConnection mysqlConnection = new global::MySql.Data.MySqlClient.MySqlConnection(connectionString);
 			mysqlConnection.Open();
 			
 			global::MySql.Data.MySqlClient.MySqlCommand insertCmd = null;
@@ -55,7 +55,7 @@ public class DBClass
 	{
 		try
 		{
-			global::MySql.Data.MySqlClient.MySqlConnection mysqlConnection = new global::MySql.Data.MySqlClient.MySqlConnection(connectionString);
+			using global::MySql.Data.MySqlClient.MySqlConnection mysqlConnection = new global::MySql.Data.MySqlClient.MySqlConnection(connectionString);
 			mysqlConnection.Open();
 			
 			global::MySql.Data.MySqlClient.MySqlCommand insertCmd = null;
@@ -104,7 +104,7 @@ public class DBClass
 		
 		try
 		{
-			global::MySql.Data.MySqlClient.MySqlConnection mysqlConnection = new global::MySql.Data.MySqlClient.MySqlConnection(connectionString);
+			using global::MySql.Data.MySqlClient.MySqlConnection mysqlConnection = new global::MySql.Data.MySqlClient.MySqlConnection(connectionString);
 			mysqlCommand = new global::MySql.Data.MySqlClient.MySqlCommand("select * from players order by player_score desc LIMIT 10", mysqlConnection);
 			
 			mysqlConnection.Open();
@@ -132,7 +132,7 @@ public class DBClass
 		
 		try
 		{
-			global::MySql.Data.MySqlClient.MySqlConnection mysqlConnection = new global::MySql.Data.MySqlClient.MySqlConnection(connectionString);
+			using global::MySql.Data.MySqlClient.MySqlConnection mysqlConnection = new global::MySql.Data.MySqlClient.MySqlConnection(connectionString);
 			global::MySql.Data.MySqlClient.MySqlCommand selectCmd = new global::MySql.Data.MySqlClient.MySqlCommand("select * from players where player_name = ?playername order by player_score DESC LIMIT 10", mysqlConnection);
 			selectCmd.Parameters.AddWithValue("?playername", playerName);
 			mysqlCommand = selectCmd;
@@ -173,7 +173,7 @@ public class DBClass
 		
 		try
 		{
-			global::MySql.Data.MySqlClient.MySqlConnection mysqlConnection = new global::MySql.Data.MySqlClient.MySqlConnection(connectionString);
+			using global::MySql.Data.MySqlClient.MySqlConnection mysqlConnection = new global::MySql.Data.MySqlClient.MySqlConnection(connectionString);
 			global::MySql.Data.MySqlClient.MySqlCommand selectCmd = new global::MySql.Data.MySqlClient.MySqlCommand("select * from saved_game where player_name = ?playername order by sysref DESC LIMIT 1", mysqlConnection);
 			selectCmd.Parameters.AddWithValue("?playername", playerName);
 			mysqlCommand = selectCmd;

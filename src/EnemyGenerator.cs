@@ -78,7 +78,7 @@ public class EnemyGenerator : MonoBehaviour {
 			}
 			int randX = 0;
 			bool positionTaken = false;
-			for (int i = 0; i < enemyAmount; i++) {
+			for (int i = 0; i < enemyAmount && enemyCount < limit; i++) {
 
 				//generate random space on x axis
 				randX = (int)Random.Range (ccontroller.leftMost+1, ccontroller.rightMost-1);
@@ -89,7 +89,7 @@ public class EnemyGenerator : MonoBehaviour {
 					// only when a full pass finds no stored position equal to randX.
 					while(true){
 						positionTaken = false;
-						for(int j = 0; j <= nextIndex; j++){
+						for(int j = 0; j < nextIndex; j++){
 							if(randX == positionTracker[j]){
 								positionTaken = true;
 								randX = (int)Random.Range(ccontroller.leftMost+1, ccontroller.rightMost-1);
@@ -109,8 +109,8 @@ public class EnemyGenerator : MonoBehaviour {
 				enemyCount++;
 				nextIndex++;
 			}
-			// One batch of enemyAmount enemies every secondRate seconds; the limit is checked only
-			// at the top of each pass.
+			// One batch of enemyAmount enemies every secondRate seconds; a batch stops early at the
+			// limit.
 			yield return new WaitForSeconds (secondRate);
 		}
 	}
@@ -136,7 +136,7 @@ public class EnemyGenerator : MonoBehaviour {
 				if(nextIndex != 0){
 					while(true){
 						positionTaken = false;
-						for(int j = 0; j <= nextIndex; j++){
+						for(int j = 0; j < nextIndex; j++){
 							if(randX == positionTracker[j]){
 								positionTaken = true;
 								randX = (int)Random.Range(ccontroller.leftMost+1, ccontroller.rightMost-1);

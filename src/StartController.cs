@@ -22,6 +22,7 @@ public class StartController : MonoBehaviour
         this.textfield = GUI.TextField(new Rect(width, height - 20, 300f, 50f), this.textfield, 25);
         if (GUI.Button(new Rect(width, height + 20, 300f, 50f), "START"))
         {
+            PlayerPrefs.SetString("Player Name", this.textfield);
             Application.LoadLevel(1);
         }
     }

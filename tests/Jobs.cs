@@ -256,6 +256,10 @@ public class Jobs
 		Assert.Contains("Game Saved", Run("press S"));
 		var row = (UnityScript.Lang.Array)new DBClass().LoadGame(name);
 		Assert.Equal(new object[] { name, "20", "90", "3", "1", "1", "0", "3", "-2", "5", "0", "0", "20" }, row.Cast<object>().Skip(1));
+		var db = new DBClass();
+		db.connectionString += ";Max Pool Size=1;Connection Timeout=1";
+		db.SaveGame(name, 30, 90, 3, 1, 1, 0, 3, -2, 5, 0, 0, 20);
+		Assert.Equal("30", ((UnityScript.Lang.Array)db.LoadGame(name))[2]);
 	}
 
 	[Fact]
@@ -268,13 +272,18 @@ public class Jobs
 		Run("press S");
 		Player.incrementScore(50);
 		Hover(0, 0);
-		Assert.Contains("Game Loaded", Run("press L", "wait 0.02"));
+		Run("press L");
+		Generator.limit = 5;
+		Assert.Contains("Game Loaded", Run("wait 0.02"));
 		Assert.Equal((4f, 6f), (Player.transform.position.x, Player.transform.position.y));
 		Assert.Equal((10, 100, 3, 1), (Player.score, Player.health, Player.life, Kills));
 		Run("wait 4.1");
 		Assert.Single(Tagged("Enemy"));
 		Run("wait 2");
 		Assert.Equal(4, Generator.enemyCount);
+		// A limit that the batches do not divide stops the last batch at it.
+		Run("wait 5");
+		Assert.Equal(5, Generator.enemyCount);
 	}
 
 	[Fact]
