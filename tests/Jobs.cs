@@ -256,8 +256,7 @@ public class Jobs
 		Assert.Contains("Game Saved", Run("press S"));
 		var row = (UnityScript.Lang.Array)new DBClass().LoadGame(name);
 		Assert.Equal(new object[] { name, "20", "90", "3", "1", "1", "0", "3", "-2", "5", "0", "0", "20" }, row.Cast<object>().Skip(1));
-		var db = new DBClass();
-		db.connectionString += ";Max Pool Size=1;Connection Timeout=1";
+		var db = OnePooledConnection();
 		db.SaveGame(name, 30, 90, 3, 1, 1, 0, 3, -2, 5, 0, 0, 20);
 		Assert.Equal("30", ((UnityScript.Lang.Array)db.LoadGame(name))[2]);
 	}

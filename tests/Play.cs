@@ -36,6 +36,14 @@ public static class Play
 		Player.transform.position = new Vector3(x, y, 5);
 	}
 
+	// One pooled connection: each call has to give it back for the next one to run.
+	public static DBClass OnePooledConnection()
+	{
+		var db = new DBClass();
+		db.connectionString += ";Max Pool Size=1;Connection Timeout=1";
+		return db;
+	}
+
 	public static PlayerController Player => (PlayerController)GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(PlayerController));
 	public static EnemyGenerator Generator => (EnemyGenerator)GameObject.FindGameObjectWithTag("MainCamera").GetComponent(typeof(EnemyGenerator));
 	public static Rigidbody EnemyBullet => ((EnemyController)Generator.EnemyCreator.GetComponent(typeof(EnemyController))).enemyBullet;

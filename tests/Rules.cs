@@ -12,9 +12,7 @@ public class Rules
 	{
 		string name = NewName();
 		int top = Jobs.Top();
-		var db = new DBClass();
-		// One pooled connection: each call has to give it back for the next one to run.
-		db.connectionString += ";Max Pool Size=1;Connection Timeout=1";
+		var db = OnePooledConnection();
 		db.InsertInfo(name, top - 5);
 		db.InsertInfo(name, top);
 		Array own = db.GetOwnData(name);
