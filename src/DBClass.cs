@@ -34,15 +34,11 @@ public class DBClass
 			using global::MySql.Data.MySqlClient.MySqlConnection mysqlConnection = new global::MySql.Data.MySqlClient.MySqlConnection(connectionString);
 			mysqlConnection.Open();
 			
-			global::MySql.Data.MySqlClient.MySqlCommand insertCmd = null;
 			System.String sqlQuery = "insert into players(player_name,player_score) values(?playername, ?playerscore)";
-			insertCmd = new global::MySql.Data.MySqlClient.MySqlCommand(sqlQuery, mysqlConnection);
+			global::MySql.Data.MySqlClient.MySqlCommand insertCmd = new global::MySql.Data.MySqlClient.MySqlCommand(sqlQuery, mysqlConnection);
 			
-			global::MySql.Data.MySqlClient.MySqlParameter playerNameParam = null;
-			global::MySql.Data.MySqlClient.MySqlParameter playerScoreParam = null;
-			
-			playerNameParam = insertCmd.Parameters.AddWithValue("?playername", playername);
-			playerScoreParam = insertCmd.Parameters.AddWithValue("?playerscore", score);
+			insertCmd.Parameters.AddWithValue("?playername", playername);
+			insertCmd.Parameters.AddWithValue("?playerscore", score);
 			insertCmd.ExecuteNonQuery();
 		}
 		catch (System.Exception e)
@@ -58,37 +54,22 @@ public class DBClass
 			using global::MySql.Data.MySqlClient.MySqlConnection mysqlConnection = new global::MySql.Data.MySqlClient.MySqlConnection(connectionString);
 			mysqlConnection.Open();
 			
-			global::MySql.Data.MySqlClient.MySqlCommand insertCmd = null;
 			System.String sqlQuery = "insert into saved_game(player_name,player_score,player_health,player_life,current_level,enemies_killed,spawned_count,posx,posy,posz,rotx,roty,rotz) values(?playername, ?playerscore, ?playerhealth, ?playerlife, ?currentlevel, ?enemieskilled, ?spawnedcount, ?posx, ?posy, ?posz, ?rotx, ?roty, ?rotz)";
-			insertCmd = new global::MySql.Data.MySqlClient.MySqlCommand(sqlQuery, mysqlConnection);
+			global::MySql.Data.MySqlClient.MySqlCommand insertCmd = new global::MySql.Data.MySqlClient.MySqlCommand(sqlQuery, mysqlConnection);
 			
-			global::MySql.Data.MySqlClient.MySqlParameter playerNameParam = null;
-			global::MySql.Data.MySqlClient.MySqlParameter playerScoreParam = null;
-			global::MySql.Data.MySqlClient.MySqlParameter playerHealthParam = null;
-			global::MySql.Data.MySqlClient.MySqlParameter playerLifeParam = null;
-			global::MySql.Data.MySqlClient.MySqlParameter currentLevelParam = null;
-			global::MySql.Data.MySqlClient.MySqlParameter enemiesKilledParam = null;
-			global::MySql.Data.MySqlClient.MySqlParameter spawnCountParam = null;
-			global::MySql.Data.MySqlClient.MySqlParameter posxParam = null;
-			global::MySql.Data.MySqlClient.MySqlParameter posyParam = null;
-			global::MySql.Data.MySqlClient.MySqlParameter poszParam = null;
-			global::MySql.Data.MySqlClient.MySqlParameter rotxParam = null;
-			global::MySql.Data.MySqlClient.MySqlParameter rotyParam = null;
-			global::MySql.Data.MySqlClient.MySqlParameter rotzParam = null;	
-			
-			playerNameParam = insertCmd.Parameters.AddWithValue("?playername", playerName);
-			playerScoreParam = insertCmd.Parameters.AddWithValue("?playerscore", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityScript.Lang.UnityBuiltins), "parseInt", new object[]{score}, typeof(UnityEngine.MonoBehaviour)));
-			playerHealthParam = insertCmd.Parameters.AddWithValue("?playerhealth", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityScript.Lang.UnityBuiltins), "parseInt", new object[]{health}, typeof(UnityEngine.MonoBehaviour)));
-			playerLifeParam = insertCmd.Parameters.AddWithValue("?playerlife", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityScript.Lang.UnityBuiltins), "parseInt", new object[]{life}, typeof(UnityEngine.MonoBehaviour)));
-			currentLevelParam = insertCmd.Parameters.AddWithValue("?currentlevel", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityScript.Lang.UnityBuiltins), "parseInt", new object[]{currentLevel}, typeof(UnityEngine.MonoBehaviour)));
-			enemiesKilledParam = insertCmd.Parameters.AddWithValue("?enemieskilled", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityScript.Lang.UnityBuiltins), "parseInt", new object[]{enemiesKilled}, typeof(UnityEngine.MonoBehaviour)));
-			spawnCountParam = insertCmd.Parameters.AddWithValue("?spawnedcount", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityScript.Lang.UnityBuiltins), "parseInt", new object[]{spawnedCount}, typeof(UnityEngine.MonoBehaviour)));
-			posxParam = insertCmd.Parameters.AddWithValue("?posx", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityScript.Lang.UnityBuiltins), "parseInt", new object[]{posx}, typeof(UnityEngine.MonoBehaviour)));
-			posyParam = insertCmd.Parameters.AddWithValue("?posy", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityScript.Lang.UnityBuiltins), "parseInt", new object[]{posy}, typeof(UnityEngine.MonoBehaviour)));
-			poszParam = insertCmd.Parameters.AddWithValue("?posz", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityScript.Lang.UnityBuiltins), "parseInt", new object[]{posz}, typeof(UnityEngine.MonoBehaviour)));
-			rotxParam = insertCmd.Parameters.AddWithValue("?rotx", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityScript.Lang.UnityBuiltins), "parseInt", new object[]{rotx}, typeof(UnityEngine.MonoBehaviour)));
-			rotyParam = insertCmd.Parameters.AddWithValue("?roty", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityScript.Lang.UnityBuiltins), "parseInt", new object[]{roty}, typeof(UnityEngine.MonoBehaviour)));
-			rotzParam = insertCmd.Parameters.AddWithValue("?rotz", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityScript.Lang.UnityBuiltins), "parseInt", new object[]{rotz}, typeof(UnityEngine.MonoBehaviour)));
+			insertCmd.Parameters.AddWithValue("?playername", playerName);
+			insertCmd.Parameters.AddWithValue("?playerscore", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityScript.Lang.UnityBuiltins), "parseInt", new object[]{score}, typeof(UnityEngine.MonoBehaviour)));
+			insertCmd.Parameters.AddWithValue("?playerhealth", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityScript.Lang.UnityBuiltins), "parseInt", new object[]{health}, typeof(UnityEngine.MonoBehaviour)));
+			insertCmd.Parameters.AddWithValue("?playerlife", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityScript.Lang.UnityBuiltins), "parseInt", new object[]{life}, typeof(UnityEngine.MonoBehaviour)));
+			insertCmd.Parameters.AddWithValue("?currentlevel", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityScript.Lang.UnityBuiltins), "parseInt", new object[]{currentLevel}, typeof(UnityEngine.MonoBehaviour)));
+			insertCmd.Parameters.AddWithValue("?enemieskilled", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityScript.Lang.UnityBuiltins), "parseInt", new object[]{enemiesKilled}, typeof(UnityEngine.MonoBehaviour)));
+			insertCmd.Parameters.AddWithValue("?spawnedcount", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityScript.Lang.UnityBuiltins), "parseInt", new object[]{spawnedCount}, typeof(UnityEngine.MonoBehaviour)));
+			insertCmd.Parameters.AddWithValue("?posx", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityScript.Lang.UnityBuiltins), "parseInt", new object[]{posx}, typeof(UnityEngine.MonoBehaviour)));
+			insertCmd.Parameters.AddWithValue("?posy", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityScript.Lang.UnityBuiltins), "parseInt", new object[]{posy}, typeof(UnityEngine.MonoBehaviour)));
+			insertCmd.Parameters.AddWithValue("?posz", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityScript.Lang.UnityBuiltins), "parseInt", new object[]{posz}, typeof(UnityEngine.MonoBehaviour)));
+			insertCmd.Parameters.AddWithValue("?rotx", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityScript.Lang.UnityBuiltins), "parseInt", new object[]{rotx}, typeof(UnityEngine.MonoBehaviour)));
+			insertCmd.Parameters.AddWithValue("?roty", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityScript.Lang.UnityBuiltins), "parseInt", new object[]{roty}, typeof(UnityEngine.MonoBehaviour)));
+			insertCmd.Parameters.AddWithValue("?rotz", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityScript.Lang.UnityBuiltins), "parseInt", new object[]{rotz}, typeof(UnityEngine.MonoBehaviour)));
 			
 			insertCmd.ExecuteNonQuery();			
 		}
@@ -199,8 +180,7 @@ public class DBClass
 		}
 		else
 		{
-			string blah = "empty";
-			return blah;
+			return "empty";
 		}
 	}
 	

@@ -36,8 +36,6 @@ public class EndScript : MonoBehaviour {
 	
 	public virtual void  OnGUI ()
 	{
-		 bool bxx;	
-		
 		GUI.skin = style;
 		
 		int xVal = Screen.width/2 - (150);
@@ -60,7 +58,7 @@ public class EndScript : MonoBehaviour {
 			ownVisible = true;
 		}
 		
-		if (allVisible == (bxx = true))
+		if (allVisible)
 		{
 			count = 0;
 			rank = 0;
@@ -80,7 +78,7 @@ public class EndScript : MonoBehaviour {
 			}
 		}
 		
-		if (ownVisible == (bxx = true))
+		if (ownVisible)
 		{
 			if (ownScores != null)
 			{

@@ -21,14 +21,12 @@ public class EnemyBulletController : MonoBehaviour {
 	{
 		if (bulletHitObject.gameObject.tag != "Enemy" && bulletHitObject.gameObject.tag != "EnemyBullet")
 		{
-			string _switch0 = bulletHitObject.gameObject.tag;
-			switch (_switch0)
+			switch (bulletHitObject.gameObject.tag)
 			{
 				case "Player":
 				{
 					PlayerController player = (PlayerController) GameObject.FindGameObjectWithTag("Player").GetComponent(typeof (PlayerController));
 					Instantiate(explosion, transform.position, transform.rotation);
-					int oldHealth = player.health;
 					player.DeductHealth();
 					Destroy(gameObject);
 					break;

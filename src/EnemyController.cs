@@ -63,7 +63,7 @@ public class EnemyController : MonoBehaviour {
 			PlayerController ccontroller = (PlayerController) GameObject.FindGameObjectWithTag("Player").GetComponent(typeof (PlayerController));
 			if (ccontroller.dead == false && ccontroller.enablePlayer == true)
 			{
-				Rigidbody shoot = (Rigidbody) Instantiate(enemyBullet, transform.position, transform.rotation);
+				Instantiate(enemyBullet, transform.position, transform.rotation);
 			}
 			yield return new WaitForSeconds((float)enemyBulletInterval);
 		}

@@ -69,7 +69,6 @@ public class EnemyGenerator : MonoBehaviour {
 	}
 	
 	public IEnumerator GenerateEnemies(){
-		bool x = true;
 		while(generate){
 			PlayerController ccontroller = (PlayerController)GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(PlayerController));
 			if(enemyCount >= limit){
@@ -96,7 +95,7 @@ public class EnemyGenerator : MonoBehaviour {
 								break;
 							}
 						}
-						if(positionTaken == x) continue;
+						if(positionTaken) continue;
 						else break;
 					}
 				}
@@ -116,7 +115,6 @@ public class EnemyGenerator : MonoBehaviour {
 	}
 
 	public IEnumerator GenerateStartEnemies(int generateOnStartAmount){
-		bool x = true;
 		while(generate){
 			PlayerController ccontroller = (PlayerController)GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(PlayerController));
 			if(enemyCount >= generateOnStartAmount){
@@ -143,7 +141,7 @@ public class EnemyGenerator : MonoBehaviour {
 								break;
 							}
 						}
-						if(positionTaken == x) continue;
+						if(positionTaken) continue;
 						else break;
 					}
 				}
@@ -162,10 +160,9 @@ public class EnemyGenerator : MonoBehaviour {
 	}
 
 	public void OnGUI(){
-		bool displayCD = true;
 		int xScreenMidPoint = Screen.width/2;
 		int yScreenMidPoint = Screen.height/2;
-		if (showCD == displayCD) { 
+		if (showCD) { 
 			GUIStyle myStyle = ((PlayerController)GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(PlayerController))).myStyle;
 			// A 300 by 50 box centred on the screen.
 			GUI.Label(new Rect(xScreenMidPoint-150,yScreenMidPoint-25,300,50),"Game starts in: "+counter, myStyle);

@@ -40,13 +40,12 @@ public class PlayerController : MonoBehaviour {
 	private bool displayLS ;
 	
 		public virtual IEnumerator Start () {
-			bool x = true;
 			displayLS = false;
 			playerSettings= new Players(currentLevel);
 			playerName = playerSettings.player_name;
 			
 			bool isLevelLoaded = PlayerPrefsX.GetBool("isLevelLoaded");
-			if(isLevelLoaded == x){
+			if(isLevelLoaded){
 				transform.position = PlayerPrefsX.GetVector3 ("PlayerPosition");
 				transform.eulerAngles =PlayerPrefsX.GetVector3 ("PlayerRotation");
 				int[] loadedGame =PlayerPrefsX.GetIntArray ("LoadedDetails");
@@ -90,8 +89,7 @@ public class PlayerController : MonoBehaviour {
 	public virtual void  Update (){
 		playerObject.renderer.material.mainTexture=spaceShipSteady;
 		
-		bool dh = true;
-		if(enablePlayer==dh){
+		if(enablePlayer){
 			
 			if(Input.GetKeyDown(KeyCode.Space))
 				Instantiate(lazer,transform.position,transform.rotation);
@@ -114,7 +112,7 @@ public class PlayerController : MonoBehaviour {
 			if(Input.GetKey(KeyCode.L)){
 				
 				bool isSaved = LoadSavedGame();
-				if(isSaved == dh)
+				if(isSaved)
 					gameStatus = "Game Loaded";
 				else
 					gameStatus = "No saving records were found";
@@ -149,11 +147,9 @@ public class PlayerController : MonoBehaviour {
 	public virtual bool LoadSavedGame ()
 	{
 		var dbObject = new DBClass();
-		UnityScript.Lang.Array savedGame = new UnityScript.Lang.Array ();
-		savedGame =dbObject.LoadGame(playerName) as UnityScript.Lang.Array;
+		UnityScript.Lang.Array savedGame =dbObject.LoadGame(playerName) as UnityScript.Lang.Array;
 		string name = savedGame == null ? "empty" : (string)savedGame[0];
-		string noResult = "empty";
-		if( name != noResult){
+		if( name != "empty"){
 			int x = (int)UnityScript.Lang.UnityBuiltins.parseInt (savedGame[8].ToString());
 			int y = (int) UnityScript.Lang.UnityBuiltins.parseInt (savedGame[9].ToString());
 			int z = (int) UnityScript.Lang.UnityBuiltins.parseInt (savedGame[10].ToString());
@@ -194,8 +190,7 @@ public class PlayerController : MonoBehaviour {
 	public virtual IEnumerator GenerateMines ()
 	{
 		for (int c =10 ; c>=0; c--){
-			int cyc = c;
-			if(cyc== 0){
+			if(c== 0){
 				Instantiate(mine,new Vector3(0,0,5),Quaternion.identity);
 				break;	
 			}
@@ -260,10 +255,9 @@ public class PlayerController : MonoBehaviour {
 	//Generate extra lives at random points
 	public virtual IEnumerator GenerateLifer ()
 	{
-		bool enabled = true;
 		while(true){
 			yield return  new WaitForSeconds(10) ;
-			if(enablePlayer==enabled && !completedLevel){
+			if(enablePlayer && !completedLevel){
 				//generate a mine
 				var randX = UnityEngine.Random.Range( leftMost, rightMost);
 				//Generate mine
@@ -330,7 +324,6 @@ public class PlayerController : MonoBehaviour {
 	
 	
 	public virtual void OnGUI (){
-		bool showRemainingGame = true;
 		GUI.skin = style;
 		
 		GUI.Label(new Rect(Screen.width-200,5,200,20),"Player: "+playerName);	
@@ -368,7 +361,7 @@ public class PlayerController : MonoBehaviour {
 				Application.LoadLevel(5);
 			}
 		}
-		if(displayLS == showRemainingGame){
+		if(displayLS){
 			myStyle.normal.textColor = Color.green;
 			myStyle.alignment = TextAnchor.UpperCenter;
 			GUI.Label(new Rect(x,y-20,300,20),gameStatus,myStyle);
@@ -404,8 +397,7 @@ public class PlayerController : MonoBehaviour {
 	
 	//To destroy objects tagged by the passed tag
 	public virtual void DestroyObjectsWithTag (string objToDestroy ){
-        GameObject[] objects =null;
-        objects = GameObject.FindGameObjectsWithTag(
+        GameObject[] objects = GameObject.FindGameObjectsWithTag(
 				objToDestroy);
         for (int i = 0; i < UnityScript.Lang.Extensions.get_length(objects); i++)
         {
