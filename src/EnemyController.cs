@@ -17,7 +17,7 @@ public class EnemyController : MonoBehaviour {
 	public virtual IEnumerator Start ()
 	{
 	StartCoroutine(RandPos());
-	yield return new WaitForSeconds((float)1);
+	yield return new WaitForSeconds(1);
         yield return StartCoroutine(EnemyBulletShoot());
 	}
 	
@@ -41,7 +41,7 @@ public class EnemyController : MonoBehaviour {
 		{
 			speedX = UnityEngine.Random.Range(-10, 10);
 			speedY = UnityEngine.Random.Range(-10, 10);
-			yield return new WaitForSeconds((float)1);
+			yield return new WaitForSeconds(1);
 		}
 	}
 	
@@ -51,7 +51,7 @@ public class EnemyController : MonoBehaviour {
 		while ((c >= 0))
 		{
 			counter = c;
-			yield return new WaitForSeconds((float)1);
+			yield return new WaitForSeconds(1);
 			c--;
 		}
 	}
@@ -65,7 +65,7 @@ public class EnemyController : MonoBehaviour {
 			{
 				Instantiate(enemyBullet, transform.position, transform.rotation);
 			}
-			yield return new WaitForSeconds((float)enemyBulletInterval);
+			yield return new WaitForSeconds(enemyBulletInterval);
 		}
 	}
 	

@@ -46,8 +46,8 @@ public class EnemyGenerator : MonoBehaviour {
 			LoadedDetails = PlayerPrefsX.GetIntArray("LoadedDetails");
 			// Index 3 of the saved array is read as the killed count and index 4 as the total
 			// enemy amount.
-			int generateOnStartKilled = int.Parse(LoadedDetails[3].ToString());
-			int generateOnStartAmount = int.Parse(LoadedDetails[4].ToString());
+			int generateOnStartKilled = LoadedDetails[3];
+			int generateOnStartAmount = LoadedDetails[4];
 
 			//begin generation, skipping the no of enemies slain
 			int amtToGenerate = generateOnStartAmount - generateOnStartKilled;

@@ -150,24 +150,24 @@ public class PlayerController : MonoBehaviour {
 		UnityScript.Lang.Array savedGame =dbObject.LoadGame(playerName) as UnityScript.Lang.Array;
 		string name = savedGame == null ? "empty" : (string)savedGame[0];
 		if( name != "empty"){
-			int x = (int)UnityScript.Lang.UnityBuiltins.parseInt (savedGame[8].ToString());
-			int y = (int) UnityScript.Lang.UnityBuiltins.parseInt (savedGame[9].ToString());
-			int z = (int) UnityScript.Lang.UnityBuiltins.parseInt (savedGame[10].ToString());
-			int xr = (int)UnityScript.Lang.UnityBuiltins.parseInt (savedGame[11].ToString());
-			int yr = (int) UnityScript.Lang.UnityBuiltins.parseInt (savedGame[12].ToString());
-			int zr = (int) UnityScript.Lang.UnityBuiltins.parseInt (savedGame[13].ToString());
+			int x = UnityScript.Lang.UnityBuiltins.parseInt (savedGame[8].ToString());
+			int y = UnityScript.Lang.UnityBuiltins.parseInt (savedGame[9].ToString());
+			int z = UnityScript.Lang.UnityBuiltins.parseInt (savedGame[10].ToString());
+			int xr = UnityScript.Lang.UnityBuiltins.parseInt (savedGame[11].ToString());
+			int yr = UnityScript.Lang.UnityBuiltins.parseInt (savedGame[12].ToString());
+			int zr = UnityScript.Lang.UnityBuiltins.parseInt (savedGame[13].ToString());
 			
 			PlayerPrefsX.SetVector3 ("PlayerPosition", new Vector3 (x,y,z));
 			PlayerPrefsX.SetVector3 ("PlayerRotation", new Vector3 (xr,yr,zr));
 			int[] playerDetails = new int[5];
-			playerDetails[0] = (int) UnityScript.Lang.UnityBuiltins.parseInt (savedGame[2].ToString());
-			playerDetails[1] = (int) UnityScript.Lang.UnityBuiltins.parseInt (savedGame[3].ToString());
-			playerDetails[2] = (int) UnityScript.Lang.UnityBuiltins.parseInt (savedGame[4].ToString());
-			playerDetails[3] = (int) UnityScript.Lang.UnityBuiltins.parseInt (savedGame[6].ToString());
-			playerDetails[4] = (int) UnityScript.Lang.UnityBuiltins.parseInt (savedGame[7].ToString());
+			playerDetails[0] = UnityScript.Lang.UnityBuiltins.parseInt (savedGame[2].ToString());
+			playerDetails[1] = UnityScript.Lang.UnityBuiltins.parseInt (savedGame[3].ToString());
+			playerDetails[2] = UnityScript.Lang.UnityBuiltins.parseInt (savedGame[4].ToString());
+			playerDetails[3] = UnityScript.Lang.UnityBuiltins.parseInt (savedGame[6].ToString());
+			playerDetails[4] = UnityScript.Lang.UnityBuiltins.parseInt (savedGame[7].ToString());
 			PlayerPrefsX.SetIntArray ("LoadedDetails", playerDetails);
 			PlayerPrefsX.SetBool("isLevelLoaded",true);
-			Application.LoadLevel((int) UnityScript.Lang.UnityBuiltins.parseInt (savedGame[5].ToString()));
+			Application.LoadLevel(UnityScript.Lang.UnityBuiltins.parseInt (savedGame[5].ToString()));
 			return true ;
 		}
 		else{
@@ -399,7 +399,7 @@ public class PlayerController : MonoBehaviour {
 	public virtual void DestroyObjectsWithTag (string objToDestroy ){
         GameObject[] objects = GameObject.FindGameObjectsWithTag(
 				objToDestroy);
-        for (int i = 0; i < UnityScript.Lang.Extensions.get_length(objects); i++)
+        for (int i = 0; i < objects.Length; i++)
         {
             Destroy(objects[i]);
         }

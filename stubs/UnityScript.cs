@@ -30,9 +30,4 @@ namespace UnityScript.Lang
 		public static int parseInt(float value) => (int)value;
 		public static int parseInt(int value) => value;
 	}
-
-	public static class Extensions
-	{
-		public static int get_length(System.Array array) => array.Length;
-	}
 }
