@@ -130,12 +130,12 @@ public class PlayerController : MonoBehaviour {
 	public virtual void SaveCurrentGame ()
 	{
 
-			int enemiesToKill =((EnemyGenerator)GameObject.FindGameObjectWithTag("MainCamera").GetComponent(typeof(EnemyGenerator))).enemyCount;
+			int spawnedCount =((EnemyGenerator)GameObject.FindGameObjectWithTag("MainCamera").GetComponent(typeof(EnemyGenerator))).enemyCount;
 			
 			var dbObject = new DBClass();
 			dbObject.SaveGame (playerName,
 				score,health,life,currentLevel,
-				enemiesKilled,enemiesToKill,transform.position.x,
+				enemiesKilled,spawnedCount,transform.position.x,
 				transform.position.y,transform.position.z,
 				transform.rotation.eulerAngles.x,transform.rotation.eulerAngles.y,transform.rotation.eulerAngles.z);
 			

@@ -17,10 +17,10 @@ public class StartController : MonoBehaviour
 
     public virtual void OnGUI()
     {
-        int width = Screen.width / 2 - 150;
-        int height = Screen.height / 2 - 25;
-        this.textfield = GUI.TextField(new Rect(width, height - 20, 300f, 50f), this.textfield, 25);
-        if (GUI.Button(new Rect(width, height + 20, 300f, 50f), "START"))
+        int x = Screen.width / 2 - 150;
+        int y = Screen.height / 2 - 25;
+        this.textfield = GUI.TextField(new Rect(x, y - 20, 300f, 50f), this.textfield, 25);
+        if (GUI.Button(new Rect(x, y + 20, 300f, 50f), "START"))
         {
             PlayerPrefs.SetString("Player Name", this.textfield);
             Application.LoadLevel(1);

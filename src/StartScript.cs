@@ -19,10 +19,10 @@ public class StartScript : MonoBehaviour
     public virtual void OnGUI()
     {
         GUI.skin = this.style;
-        int width = Screen.width / 2 - 150;
-        int height = Screen.height / 2 - 25;
-        this.textfield = GUI.TextField(new Rect(width, height - 30, 300f, 50f), this.textfield, 25);
-        if (GUI.Button(new Rect(width, height + 30, 300f, 50f), "START"))
+        int x = Screen.width / 2 - 150;
+        int y = Screen.height / 2 - 25;
+        this.textfield = GUI.TextField(new Rect(x, y - 30, 300f, 50f), this.textfield, 25);
+        if (GUI.Button(new Rect(x, y + 30, 300f, 50f), "START"))
         {
             if ((this.textfield == "Enter name") || (this.textfield.Length < 2))
             {
@@ -31,7 +31,7 @@ public class StartScript : MonoBehaviour
             PlayerPrefs.SetString("Player Name", this.textfield);
             Application.LoadLevel(1);
         }
-        if (GUI.Button(new Rect(width, height + 120, 300f, 50f), "View Scores"))
+        if (GUI.Button(new Rect(x, y + 120, 300f, 50f), "View Scores"))
         {
             Application.LoadLevel(5);
         }
