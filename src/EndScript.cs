@@ -118,8 +118,7 @@ public class EndScript : MonoBehaviour {
 	{
 		this.allPlayers = this.myDB.GetData();
 		
-		string playerName;
-		playerName = PlayerPrefs.GetString("Player Name");
+		string playerName = PlayerPrefs.GetString("Player Name");
 		
 		if (playerName.Length > 0)
 		{

@@ -42,8 +42,7 @@ public class EnemyGenerator : MonoBehaviour {
 			PlayerPrefsX.SetBool ("generateOnStart", false);
 
 			//retrieving and resetting saved conditions
-			int[] LoadedDetails;
-			LoadedDetails = PlayerPrefsX.GetIntArray("LoadedDetails");
+			int[] LoadedDetails = PlayerPrefsX.GetIntArray("LoadedDetails");
 			// Index 3 of the saved array is read as the killed count and index 4 as the total
 			// enemy amount.
 			int generateOnStartKilled = LoadedDetails[3];
